@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using ProtoBuf;
 
@@ -14,7 +15,10 @@ namespace Caltrain.Model {
 
         public void Initialize()
         {
-            schedule = Serializer.Deserialize<Schedule>(Assembly.GetExecutingAssembly().GetManifestResourceStream("Caltrain.schedule"));
+            using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Caltrain.schedule"))
+            {
+                schedule = Serializer.Deserialize<Schedule>(stream);
+            }
         }
 
         public List<String> GetStations()
@@ -32,6 +36,19 @@ namespace Caltrain.Model {
                 if (service.Days[date.DayOfWeek] && date >= service.StartDate && date <= service.EndDate)
                 {
                     servicesForDate.Add(service.Id, service);
+                }
+            }
+            // A calendar exception adds (AddedOrRemoved true) or removes a service on its date.
+            ServiceException exception;
+            if (schedule.Calendar.Exceptions != null && schedule.Calendar.Exceptions.TryGetValue(date, out exception))
+            {
+                if (exception.AddedOrRemoved)
+                {
+                    servicesForDate[exception.ServiceId] = schedule.Calendar.Services.FirstOrDefault(s => s.Id == exception.ServiceId);
+                }
+                else
+                {
+                    servicesForDate.Remove(exception.ServiceId);
                 }
             }
             // Unknown station names throw KeyNotFoundException.

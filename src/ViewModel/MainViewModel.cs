@@ -6,6 +6,7 @@ using System.Threading;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.IO.IsolatedStorage;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 
@@ -128,8 +129,8 @@ namespace Caltrain.ViewModel
             {
                 selectedSourceStation = value;
                 RaisePropertyChanged("SelectedStartStation");
-                // The recompute runs off the UI thread. Each change queues its own run, and
-                // whichever run posts its results last sets the list.
+                // The recompute runs off the UI thread. Each change queues its own run; the runs
+                // take turns, so the last one reads the latest choices and posts its results last.
                 ThreadPool.QueueUserWorkItem((o) => { SaveAndRecomputeTimings(); });
             }
         }
@@ -185,6 +186,7 @@ namespace Caltrain.ViewModel
         /// Rebuilds the train list for the current stations and date, then saves the choices. This
         /// can run on a worker thread, so bound properties are set only through the dispatcher.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void SaveAndRecomputeTimings()
         {
             string startStation = this.SelectedStartStation + " Caltrain";
