@@ -41,7 +41,7 @@ namespace Caltrain.ViewModel
             }
         }
 
-        private string selectedSourceStation;
+        private string selectedStartStation;
         private string selectedDestinationStation;
 
         private ScheduleManager scheduleManager;
@@ -69,7 +69,7 @@ namespace Caltrain.ViewModel
             }
             if (IsolatedStorageSettings.ApplicationSettings.Contains("Start"))
             {
-                this.selectedSourceStation = (string)IsolatedStorageSettings.ApplicationSettings["Start"];
+                this.selectedStartStation = (string)IsolatedStorageSettings.ApplicationSettings["Start"];
                 // "End" is assumed present whenever "Start" is, because SaveAndRecomputeTimings
                 // writes both together.
                 this.selectedDestinationStation = (string)IsolatedStorageSettings.ApplicationSettings["End"];
@@ -77,7 +77,7 @@ namespace Caltrain.ViewModel
             else
             {
                 // Defaults to the first and last stations; an empty station list throws here.
-                this.selectedSourceStation = this.Stations[0];
+                this.selectedStartStation = this.Stations[0];
                 this.selectedDestinationStation = this.Stations[this.Stations.Count-1];
             }
             RaisePropertyChanged("Stations");
@@ -122,12 +122,12 @@ namespace Caltrain.ViewModel
         {
             get
             {
-                return selectedSourceStation;
+                return selectedStartStation;
             }
 
             set
             {
-                selectedSourceStation = value;
+                selectedStartStation = value;
                 RaisePropertyChanged("SelectedStartStation");
                 // The recompute runs off the UI thread. Each change queues its own run; the runs
                 // take turns, so the last one reads the latest choices and posts its results last.
@@ -172,8 +172,8 @@ namespace Caltrain.ViewModel
                 // setters don't each queue a recompute; one run follows both changes.
                 return new RelayCommand(() =>
                 {
-                    string tmp = selectedSourceStation;
-                    this.selectedSourceStation = this.selectedDestinationStation;
+                    string tmp = selectedStartStation;
+                    this.selectedStartStation = this.selectedDestinationStation;
                     this.selectedDestinationStation = tmp;
                     RaisePropertyChanged("SelectedStartStation");
                     RaisePropertyChanged("SelectedDestinationStation");
