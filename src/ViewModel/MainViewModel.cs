@@ -59,8 +59,7 @@ namespace Caltrain.ViewModel
             scheduleManager.Initialize();
 
             this.Stations = new ObservableCollection<string>();
-            List<string> stop = scheduleManager.GetStations();
-            foreach (string s in stop)
+            foreach (string s in scheduleManager.GetStations())
             {
                 // Strips the last " Caltrain" for display. A name without it makes LastIndexOf
                 // return -1, and Remove then throws. SaveAndRecomputeTimings appends the suffix
